@@ -13,6 +13,6 @@ public class PlayerPersonBody : MonoBehaviour
 
     public void StepFoot()
     {
-
+        GetComponent<PlayerPerson>().foot();
     }
 }
