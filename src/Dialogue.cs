@@ -161,7 +161,7 @@ public class Dialogue : MonoBehaviour
                     auObject.volume = Mathf.Lerp(auObject.volume, 0f, 0.005f);
                 }
                 // A finished line either ends the dialogue and fires the exit event, or waits the
-                // next entry's _time before printing it.
+                // finished entry's _time before printing the next.
                 if (textObject.text == textPrint)
                 {
                     stopPrint = true;
@@ -173,7 +173,7 @@ public class Dialogue : MonoBehaviour
                     }
                     else
                     {
-                        StartCoroutine(timeNext(iText+1));
+                        StartCoroutine(timeNext(iText));
                     }
                 }
             }

@@ -12,7 +12,8 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        string objectName;
+        public virtual string name { get => objectName; set => objectName = value; }
         public HideFlags hideFlags;
         internal bool destroyed;
 
@@ -144,6 +145,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type t) => gameObject.GetComponent(t);
         internal virtual Component Copy() => (Component)MemberwiseClone();
@@ -367,6 +369,7 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.done);
             foreach (var o in pendingDestroy.ToList()) o.DestroyNow();
             pendingDestroy.Clear();
+            SceneManagement.SceneManager.EndFrame();
             components.RemoveAll(c => c.destroyed);
             Input.EndFrame();
             frameCount++;

@@ -319,8 +319,8 @@ namespace UnityEngine
 
     public class AsyncOperation
     {
-        public bool isDone = true;
-        public float progress = 1;
+        public bool isDone;
+        public float progress;
     }
 }
 
@@ -328,18 +328,30 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene { public string name; }
 
-    /// <summary>Loading keeps the name asked for and destroys every object not kept by DontDestroyOnLoad.</summary>
+    /// <summary>
+    /// A load finishes at the end of the frame after the one that asked for it: the name asked for becomes
+    /// the active scene and every object not kept by DontDestroyOnLoad is destroyed.
+    /// </summary>
     public static class SceneManager
     {
         static string active = "";
+        static (string name, int frame, AsyncOperation op)? loading;
         public static Scene GetActiveScene() => new Scene { name = active };
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            active = sceneName;
-            foreach (var t in Frames.components.OfType<Transform>().Where(t => t.parent == null && !t.gameObject.keep && t.gameObject.InScene).ToList())
-                Object.Destroy(t.gameObject);
-            return new AsyncOperation();
+            var op = new AsyncOperation { isDone = false, progress = 0 };
+            loading = (sceneName, Frames.frameCount, op);
+            return op;
         }
-        internal static void Clear() { active = ""; }
+        internal static void EndFrame()
+        {
+            if (loading == null || loading.Value.frame >= Frames.frameCount) return;
+            active = loading.Value.name;
+            foreach (var t in Frames.components.OfType<Transform>().Where(t => t.parent == null && !t.gameObject.keep && t.gameObject.InScene).ToList())
+                t.gameObject.DestroyNow();
+            loading.Value.op.isDone = true; loading.Value.op.progress = 1;
+            loading = null;
+        }
+        internal static void Clear() { active = ""; loading = null; }
     }
 }
