@@ -100,10 +100,10 @@ public class MainPlacePersonage : MonoBehaviour
         {
             rotY = 0;
         }
-        cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, zoom, 0.05f);
-        // Clamp after using zoom so field of view stays in 34..48; camera height follows: 48 gives
+        // Clamp before using zoom so field of view stays in 34..48; camera height follows: 48 gives
         // y = -0.1, 34 gives y = 0.25.
         zoom = Mathf.Clamp(zoom, 34, 48);
+        cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, zoom, 0.05f);
 
         cameraPosition.position = Vector3.Lerp(cameraPosition.position, new Vector3(0, 1.1f - zoom / 40, 0), 0.05f);
     }
