@@ -142,11 +142,11 @@ public class Interface : MonoBehaviour
 
 
                 // One character is typed every fourth physics step, since tmPrint must pass 2 and
-                // then restarts at 0.
+                // restarts at -1, which the count below brings back to 0 in the same step.
                 if (tmPrint > 2)
                 {
 
-                    tmPrint = 0;
+                    tmPrint = -1;
                     // The newest letter is wrapped in a 26-character color tag (17 opening, 1
                     // letter, 8 closing); stripping those 26 and re-adding the letter plainly
                     // keeps only the latest letter highlighted.

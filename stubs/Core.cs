@@ -70,6 +70,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object n)) f.SetValue(c, n);
+                    else if (f.GetValue(c) is Events.UnityEvent ev) f.SetValue(c, ev.CopyFor(x => x is Object k && map.TryGetValue(k, out Object m) ? m : x));
                     else if (f.GetValue(c) is Object[] arr && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
                         var a = (Object[])arr.Clone();

@@ -29,5 +29,14 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+
+        /// <summary>A copy whose calls on objects of the original point at their copies (Instantiate).</summary>
+        internal UnityEvent CopyFor(System.Func<object, object> map)
+        {
+            var copy = new UnityEvent();
+            foreach (var c in calls)
+                copy.calls.Add(c.Target != null && map(c.Target) is object t && t != c.Target ? (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), t, c.Method) : c);
+            return copy;
+        }
     }
 }

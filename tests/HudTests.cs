@@ -92,6 +92,8 @@ public class HudTests : EngineTest
         Frames.Run(1);
         Assert.Equal("<color=#ff4040ff>I</color>", s.hint.text);
         Frames.Run(3);
+        Assert.Equal("<color=#ff4040ff>I</color>", s.hint.text);
+        Frames.Run(1);
         Assert.Equal("I<color=#ff4040ff> </color>", s.hint.text);
         Frames.Run(80);
         Assert.Equal("I NEED A BATTERY.", s.hint.text);
