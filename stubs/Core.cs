@@ -39,26 +39,26 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Frames.components.Where(c => c is T && !c.destroyed && c.gameObject.InScene && c.gameObject.activeInHierarchy).Cast<T>().ToArray();
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            T copy = (T)Clone(original, parent, false);
+            T copy = (T)Clone(original, parent);
             Transform t = (copy as GameObject)?.transform ?? (copy as Component).transform;
             t.position = position; t.rotation = rotation;
             return copy;
         }
 
-        static Object Clone(Object original, Transform parent, bool stays)
+        static Object Clone(Object original, Transform parent)
         {
-            if (original is Component c) return Clone(c.gameObject, parent, stays) is GameObject g ? g.GetComponent(c.GetType()) : null;
+            if (original is Component c) return Clone(c.gameObject, parent) is GameObject g ? g.GetComponent(c.GetType()) : null;
             if (!(original is GameObject go)) { Object o = (Object)original.MemberwiseClone(); o.destroyed = false; return o; }
             var map = new Dictionary<Object, Object>();
             GameObject copy = go.CopyTree(map);
             copy.name = go.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Value is Component cc && !(cc is Transform)) Remap(cc, map);
-            copy.transform.SetParent(parent, stays);
+            copy.transform.SetParent(parent, false);
             if (parent == null) { copy.transform.position = go.transform.position; copy.transform.rotation = go.transform.rotation; }
             return copy;
         }

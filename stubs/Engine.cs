@@ -272,8 +272,7 @@ namespace UnityEngine
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; i++)
                 {
-                    float o = i == 0 ? origin.x : i == 1 ? origin.y : origin.z, v = i == 0 ? d.x : i == 1 ? d.y : d.z;
-                    float lo = (i == 0 ? c.x - h.x : i == 1 ? c.y - h.y : c.z - h.z), hi = (i == 0 ? c.x + h.x : i == 1 ? c.y + h.y : c.z + h.z);
+                    float o = Axis(origin, i), v = Axis(d, i), lo = Axis(c, i) - Axis(h, i), hi = Axis(c, i) + Axis(h, i);
                     if (Math.Abs(v) < 1e-8f) { miss = o < lo || o > hi; continue; }
                     float t1 = (lo - o) / v, t2 = (hi - o) / v;
                     near = Math.Max(near, Math.Min(t1, t2)); far = Math.Min(far, Math.Max(t1, t2));
@@ -284,6 +283,8 @@ namespace UnityEngine
             }
             return hitInfo.collider != null;
         }
+
+        static float Axis(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Raycast(start, end - start, out hitInfo, (end - start).magnitude);
 
