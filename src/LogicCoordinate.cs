@@ -166,9 +166,8 @@ public class LogicCoordinate : MonoBehaviour
                 }
             }
         }
-        // Checked before advancing, so the event fires once per pass through 2 hits; pred never
-        // decreases.
-        if (pred == 2)//если 2 круга прошли
+        // Only a hit can make the count 2, so the event fires once, on that press.
+        if (pred == 2 && soundOkBool)//если 2 круга прошли
         {
             eventPredEnd.Invoke();//вызываем событие
         }

@@ -242,6 +242,8 @@ public class PuzzleTests : EngineTest
         Assert.Equal("None", logic.sdSystem.clip.name);
         Press(logic.circle3, logic.circleLine3, true);
         Assert.Equal((0, 1), (c[0], c[1]));
+        Press(logic.circle2, logic.circleLine2, false);
+        Assert.Equal((0, 1), (c[0], c[1]));
         Press(logic.circle2, logic.circleLine2, true);
         Assert.Equal((1, 1), (c[0], c[1]));
         Assert.False(s.move.PersonAnimator.GetBool("Loop"));
