@@ -144,6 +144,7 @@ public class HouseSimple_Survival : MonoBehaviour {
 			if (waitBoyNext&&!showNow&&!eating) {
 				if (Vector3.Distance(boy.transform.position , player.transform.position)<0.5f&&mnit.mouseCast==triggerBoy) {
 					showNow = true;
+					inumberShowNow = 0;
 				}
 
 				spdIK = Mathf.Lerp( spdIK , 0.1f , 0.05f ); 

@@ -21,6 +21,7 @@ public class Interactive_ItemHand : MonoBehaviour
 	[Header("Animation")]
 	public Vector3 animationPosition;
 	public Vector3 animationRotation;
+	bool held;
 
 	public void TakeItem()
 	{
@@ -28,10 +29,20 @@ public class Interactive_ItemHand : MonoBehaviour
 		transform.SetParent(player.playerPerson.transform.Find("HoldItemSmooth"));
 		transform.localPosition = Vector3.zero;
 		player.holdTake(distanceMin, distanceMax, upDistance, position, gameObject, drop, rotation, rotationHold, interactionObject, this);
+		held = true;
 	}
 
+	/// <summary>
+	/// An item the player holds also ends the player's hold; held is cleared first, so holdDrop
+	/// calling back here only lets the item go.
+	/// </summary>
 	public void DropItem()
 	{
 		transform.SetParent(null);
+		if (held)
+		{
+			held = false;
+			GameObject.FindWithTag("Player").GetComponent<PlayerMove>().holdDrop();
+		}
 	}
 }

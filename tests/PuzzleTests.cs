@@ -289,7 +289,11 @@ public class PuzzleTests : EngineTest
         int[] c = new int[3];
         var house = Obj("House", null);
         var trigger = Obj("TriggerBoy", house.transform, typeof(BoxCollider), typeof(Interactive_ObjectInteractive));
+        trigger.transform.position = new Vector3(0, 1.3f, 1);
         var boy = Obj("Boy", house.transform, typeof(Animator));
+        boy.transform.position = new Vector3(0, 0, 5);
+        var anim = boy.GetComponent<Animator>();
+        void WaitFood() { for (int i = 0; i < 1500 && !anim.GetBool("WaitFood"); i++) Frames.Run(1); }
         Obj("HandLeft", boy.transform, typeof(LimbIK));
         Transform bone = boy.transform;
         foreach (var n in "Boy/MainRoot/Hip/Spine/Chest/Arm.R/ArmUp.R/ArmDown.R/Hand.R".Split('/')) bone = Obj(n, bone).transform;
@@ -321,13 +325,23 @@ public class PuzzleTests : EngineTest
         Assert.Equal(1, c[0]);
 
         var shown = typeof(HouseSimple_Survival).GetField("numberShow", BindingFlags.NonPublic | BindingFlags.Instance);
-        (GameObject, int) Round(bool right)
+        (GameObject, int) Round(bool right, bool replay = false)
         {
             survival.FoodGets();
             Frames.Run(1);
             var dish = UnityEngine.Object.FindObjectsOfType<HouseSimple_ItFood>().Single();
             Frames.Run(1);
             dish.GetComponent<Interactive_ObjectInteractive>().eventUse.Invoke();
+            if (replay)
+            {
+                WaitFood();
+                Assert.False(anim.GetBool("PointerRight"));
+                boy.transform.position = new Vector3(0, 0, 0.39f);
+                Frames.Run(2);
+                Assert.True(anim.GetBool("PointerRight") && !anim.GetBool("WaitFood"));
+                boy.transform.position = new Vector3(0, 0, 5);
+                WaitFood();
+            }
             int n = (int)shown.GetValue(survival);
             for (int i = 0; i < n; i++)
             {
@@ -339,10 +353,13 @@ public class PuzzleTests : EngineTest
             Frames.Run(260);
             return (dish.gameObject, n);
         }
-        var (first, two) = Round(true);
+        var (first, two) = Round(true, true);
         Assert.Equal(2, two);
         Assert.False(first);
         Assert.Equal(0, c[1]);
+        Input.PressButton("Drop");
+        Frames.Run(1);
+        Assert.True(s.body.GetComponent<FullBodyBipedIK>().solver.IKPositionWeight < 0.01f);
         Assert.Equal(3, Round(false).Item2);
         Assert.Equal(1, c[1]);
         Assert.Equal(2, Round(true).Item2);
