@@ -367,7 +367,7 @@ public class PuzzleTests : EngineTest
         Assert.Equal(0, c[2]);
         Assert.Equal(4, Round(true).Item2);
         Assert.Equal(1, c[2]);
-        Assert.True(boy.GetComponent<Animator>().GetBool("Dead"));
+        Assert.True(anim.GetBool("Dead"));
     }
 
     [Fact]
