@@ -342,6 +342,10 @@ public class Dialogue : MonoBehaviour
         TextNext();
     }
 
+    /// <summary>
+    /// Removes the lines, cancels a pending next line and stops the voice, which may be the shared
+    /// looping source.
+    /// </summary>
     public void DialogueStop()
     {
         for (int i = 0; i < textObjects.Length; i++)
@@ -350,6 +354,11 @@ public class Dialogue : MonoBehaviour
             {
                 Destroy(textObjects[i]);
             }
+        }
+        StopAllCoroutines();
+        if (auObject != null)
+        {
+            auObject.Stop();
         }
         dialogueStream = false;
     }

@@ -173,6 +173,7 @@ namespace UnityEngine
             if (!co.done) Frames.coroutines.Add(co);
             return co;
         }
+        public void StopAllCoroutines() { foreach (var co in Frames.coroutines) if (co.owner == this) co.done = true; }
         public static void print(object message) { Console.WriteLine(message); }
     }
 
@@ -365,7 +366,7 @@ namespace UnityEngine
             foreach (var co in coroutines.ToList())
             {
                 if (!co.owner || !co.owner.gameObject.activeInHierarchy) { co.done = true; }
-                else if (time >= co.wakeAt - 1e-4f) Step(co);
+                else if (!co.done && time >= co.wakeAt - 1e-4f) Step(co);
             }
             coroutines.RemoveAll(co => co.done);
             foreach (var o in pendingDestroy.ToList()) o.DestroyNow();

@@ -178,6 +178,17 @@ public class HudTests : EngineTest
         s.dialogue.DialogueStop();
         Frames.Run(1);
         Assert.Empty(shown());
+
+        var speaker = FirstPersonScene.Obj("Speaker", null, typeof(AudioSource)).GetComponent<AudioSource>();
+        foreach (int stopAt in new[] { 5, 30 })
+        {
+            s.dialogue.DialogueSimpleStart(lines, end, speaker, styles);
+            Frames.Run(stopAt);
+            s.dialogue.DialogueStop();
+            Frames.Run(100);
+            Assert.False(speaker.isPlaying);
+            Assert.Empty(shown());
+        }
     }
 
     [Fact]
