@@ -56,11 +56,11 @@ public class MenuAddoneItems : MonoBehaviour
                 if (File.Exists("Data/Save/" + ItemsFiles[i])) { selc[i].interactable = true; }
             }
             ItemsAddone.SetActive(true);
+            // Set before ReChange, which shows nothing while the panel is inactive.
+            Active = true;
             for(int i = 0; i< UmfendParticles.Length; i++)
             {
                 UmfendParticles[i].Stop();
-                // Runs while Active is still false from the previous state, so ReChange returns
-                // early on the first open.
                 ReChange();
             }
         }

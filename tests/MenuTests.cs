@@ -165,7 +165,6 @@ public class MenuTests : EngineTest
         menu.Activation(true);
         Assert.Equal(new[] { true, false, false }, menu.selc.Select(x => x.interactable));
         Assert.True(menu.ItemsAddone.activeSelf);
-        menu.ReChange();
         Assert.Equal(("Bonus item 1", true), (menu.textItem.text, menu.Items[0].activeSelf));
         menu.mainMenu.caseSelected = 2;
         menu.ReChange();
