@@ -663,8 +663,8 @@ public class PlayerMove : MonoBehaviour
     /// Entry point for a scripted animation. It stores the target pose, clip, mode and event hooks,
     /// then sets animationGo. From then on FixedUpdate eases the player to position/rotate and
     /// calls AnimationPlay once it arrives. If an animation is already running, the player is
-    /// already placed, so it plays at once. With fast set, FastStart snaps the pose instead of
-    /// easing it.
+    /// already placed, so it plays at once. Otherwise, with fast set, FastStart snaps the pose
+    /// instead of easing it.
     /// </summary>
     public void animationStart(Vector3 position, float rotate, UnityEvent[] events, AnimationClip animatonNext, UnityEvent OnStartevent, UnityEvent OnFinishevent, Animation_CutScene afterAnimationCutComponent, bool fast, Animation_CutScene.modeAnimationPlayer _modeAnimation, AnimationClip aniamtionLoop, UnityEvent OnLoopevent, bool ikoff)
     {
@@ -686,9 +686,12 @@ public class PlayerMove : MonoBehaviour
         eventAnimationOnStart = OnStartevent;
         eventAnimationOnFinish = OnFinishevent;
         eventAnimationOnLoop = OnLoopevent;
-        // The slot order is reset so each new sequence begins in slot A. Only AnimationPlay flips
-        // it between chained clips.
-        orderOtherAnimation = false;
+        // The slot order is reset so each new sequence begins in slot A. A chained clip keeps it,
+        // so AnimationPlay puts it into the slot the playing state is not using.
+        if (alreadyAnimating == false)
+        {
+            orderOtherAnimation = false;
+        }
         afterAnimationOnComponent = afterAnimationCutComponent;
         // This uses the value captured before animationGo was set to true above. Testing
         // animationGo here would always be true.
@@ -696,7 +699,7 @@ public class PlayerMove : MonoBehaviour
         {
             AnimationPlay();
         }
-        if (fast)
+        else if (fast)
         {
             FastStart();
         }
@@ -847,10 +850,11 @@ public class PlayerMove : MonoBehaviour
     void AnimationEnd()
     {
         spdHold = 0;
-        // Euler x comes back in 0..360. A camera pitched up by 10 degrees gives rotY = 350 here,
-        // and the next clamp in Update to ±80 then snaps it to 80.
+        // Euler x comes back in 0..360, so a camera pitched up by 10 degrees gives 350; it is
+        // made signed (-10) before the ±80 clamp in Update.
         rotX = _camera.transform.rotation.eulerAngles.y;
         rotY = _camera.transform.rotation.eulerAngles.x;
+        if (rotY > 180) { rotY -= 360; }
         Head.transform.localRotation = Quaternion.Euler(rotY, 0, 0);
         transform.rotation = Quaternion.Euler(0, rotX, 0);
 

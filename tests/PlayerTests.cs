@@ -112,6 +112,12 @@ public class PlayerTests : EngineTest
         Assert.True(anim.GetBool("OtherAnimation"));
         s.person.Evkey(1);
         Assert.Equal((0, 1), (c[3], c[4]));
+        var slots = s.move.animatorOverrideController;
+        cut.animationPlayer = new AnimationClip { name = "Stand" };
+        cut.fast = true;
+        cut.AnimationStart();
+        Assert.Equal((2, "Sit", "Stand"), (c[0], slots["PlayerPersonOtherAnimationA"].name, slots["PlayerPersonOtherAnimationB"]?.name));
+        s.body.transform.Find("Player/MainRoot/Hip/Spine/Chest/Neck/Head").localRotation = Quaternion.Euler(-10, 0, 0);
 
         moveState.OnStateExit(anim, default, 0);
         otherState.OnStateEnter(anim, default, 0);
@@ -127,12 +133,12 @@ public class PlayerTests : EngineTest
         var stop = At;
         Walk("Vertical", 1, 10);
         Assert.NotEqual(stop, At);
+        Assert.InRange(s.head.transform.localEulerAngles.x, 349f, 351f);
 
-        cut.fast = true;
         cut.mode = Animation_CutScene.modeAnimationPlayer.animationLoop;
         cut.position = new Vector3(-2, 0, 0);
         cut.AnimationStart();
-        Assert.Equal((2, new Vector3(-2, 0, 0)), (c[0], At));
+        Assert.Equal((3, new Vector3(-2, 0, 0)), (c[0], At));
         Assert.Equal("PlayerPersonOtherAnimationA", anim.playedState);
         Assert.True(anim.GetBool("Loop"));
         moveState.OnStateExit(anim, default, 0);
