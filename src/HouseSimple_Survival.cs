@@ -269,15 +269,19 @@ public class HouseSimple_Survival : MonoBehaviour {
 		animBoy.SetBool("PointerRight",false);
 		animBoy.SetBool("FoodGets",false);
 		getingFood=true;numberShow=2;
+		// Clears the longer order, so a slot past the new one can't match a stale ingredient.
+		System.Array.Clear(orderDonate,0,orderDonate.Length);
 		AllDonateActivation(false);
 		if (food!=null) {Destroy(food);}
 	}
 
 	/// <summary>
-	/// Only acts after an ingredient was added, since the ingredient methods set giveEat.
+	/// Only acts after an ingredient was added, since the ingredient methods set giveEat; a dish
+	/// missing some of the order counts as a mistake.
 	/// </summary>
 	public	void	GiveEat () {
 		if (giveEat) {
+			if (iNumberDonate<numberShow) {BAD=true;}
 			AllDonateActivation(false);
 			triggerBoy.SetActive(true);
 			giveEat=false;
@@ -361,8 +365,8 @@ public class HouseSimple_Survival : MonoBehaviour {
 		AllDonateActivation(true);
 		food.GetComponent<HouseSimple_ItFood>().Upgrade("entrails");
 		donate_Entrails.GetComponent<Interactive_ObjectInteractive>().active = false;
-		// An index equal to numberShow reads a slot past the current order, which is null or
-		// stale, so the comparison marks a mistake.
+		// An index equal to numberShow reads a slot past the current order, which is null, so the
+		// comparison marks a mistake.
 		if (iNumberDonate<=numberShow) {
 			if (orderDonate[iNumberDonate]!=donate_Entrails) {BAD=true;}
 		} else 

@@ -325,7 +325,7 @@ public class PuzzleTests : EngineTest
         Assert.Equal(1, c[0]);
 
         var shown = typeof(HouseSimple_Survival).GetField("numberShow", BindingFlags.NonPublic | BindingFlags.Instance);
-        (GameObject, int) Round(bool right, bool replay = false)
+        (GameObject, int) Round(bool right, bool replay = false, bool whole = true)
         {
             survival.FoodGets();
             Frames.Run(1);
@@ -343,7 +343,7 @@ public class PuzzleTests : EngineTest
                 WaitFood();
             }
             int n = (int)shown.GetValue(survival);
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < (whole ? n : 1); i++)
             {
                 if (i > 0) Assert.NotSame(order[i - 1], order[i]);
                 int k = Array.IndexOf(donates, order[right || i > 0 ? i : (i + 1) % n]);
@@ -362,6 +362,8 @@ public class PuzzleTests : EngineTest
         Assert.True(s.body.GetComponent<FullBodyBipedIK>().solver.IKPositionWeight < 0.01f);
         Assert.Equal(3, Round(false).Item2);
         Assert.Equal(1, c[1]);
+        Assert.Equal(2, Round(true, whole: false).Item2);
+        Assert.Equal(2, c[1]);
         Assert.Equal(2, Round(true).Item2);
         Round(true);
         Assert.Equal(0, c[2]);
