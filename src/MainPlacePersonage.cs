@@ -185,8 +185,8 @@ public class MainPlacePersonage : MonoBehaviour
             lights[i].SetActive(false);
         }
         textName.color = new Vector4(0, 0, 0, 0);
-        // Outfit boxes are rebuilt only for characters with more than one outfit; otherwise the
-        // old casesClothesNow stays and the frame is hidden.
+        // Outfit boxes are rebuilt for every character, so NextCloth always has one per outfit; the
+        // frame is shown only for characters with more than one outfit.
         if (personages[iPers].objectPersonage.Length > 1)
         {
             frameCasesClothes.gameObject.SetActive(true);
@@ -195,6 +195,7 @@ public class MainPlacePersonage : MonoBehaviour
         if (personages[iPers].objectPersonage.Length <= 1)
         {
             frameCasesClothes.gameObject.SetActive(false);
+            CreateClothesCases();
         }
         // Characters flagged AllItemsTake stay hidden unless Data/Save/AllItems exists; activeShow
         // false shows the none-items text instead.

@@ -195,7 +195,7 @@ public class MenuTests : EngineTest
         place.frameCasesClothes = (RectTransform)Ui("Clothes", ui.transform).transform;
         place.caseClothes = Ui("CaseClothes", ui.transform, typeof(Image));
         place.caseClothesChange = (RectTransform)Ui("ClothesChange", ui.transform).transform;
-        place.casesClothesNow = new[] { Ui("Case", place.frameCasesClothes, typeof(Image)) };
+        place.casesClothesNow = new GameObject[0];
         place.frameCasesPersonages = (RectTransform)Ui("Personages", ui.transform).transform;
         place.casePersonages = Ui("CasePersonage", ui.transform, typeof(Image));
         place.casePersonagesChange = (RectTransform)Ui("PersonagesChange", ui.transform).transform;
