@@ -32,8 +32,9 @@ public class SchoolDoor : MonoBehaviour
         for (int i = 0; i < Doors.Length; i++)
         {
             Doors[i].SetBool("Open", false);
-            // A slow close jumps to 90% of Close; a fast one relies only on the bool transition.
-            if (!fast)
+            // As in OpenDoor, a fast close jumps to 90% of Close; a slow one relies only on the bool
+            // transition.
+            if (fast)
             {
                 Doors[i].Play("Close", -1, 0.9f);
             }

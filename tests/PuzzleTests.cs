@@ -405,9 +405,9 @@ public class PuzzleTests : EngineTest
         var wood = Obj("Handwood", null, typeof(Animator), typeof(AudioSource), typeof(Handwood)).GetComponent<Handwood>();
         Frames.Run(1);
         Assert.All(doors.Doors, d => Assert.Equal("Open", d.playedState));
-        doors.CloseDoor(true);
-        Assert.All(doors.Doors, d => Assert.Equal(("Open", false), (d.playedState, d.GetBool("Open"))));
         doors.CloseDoor(false);
+        Assert.All(doors.Doors, d => Assert.Equal(("Open", false), (d.playedState, d.GetBool("Open"))));
+        doors.CloseDoor(true);
         Assert.All(doors.Doors, d => Assert.Equal("Close", d.playedState));
         doors.OpenDoor(false);
         Assert.All(doors.Doors, d => Assert.Equal(("Close", true), (d.playedState, d.GetBool("Open"))));
