@@ -4,14 +4,14 @@ using UnityEngine.SceneManagement;
 public class CreateFile : MonoBehaviour
 {
     /// <summary>
-    /// Relative path resolves against the process working directory; the handle from File.Create is
-    /// not closed here.
+    /// Relative path resolves against the process working directory; the new file is closed at
+    /// once.
     /// </summary>
     public void FileCreateLOVE()
     {
         if (!File.Exists("LOVE"))
         {
-            File.Create("LOVE");
+            File.Create("LOVE").Close();
         }
     }
 }

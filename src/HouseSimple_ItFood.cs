@@ -202,13 +202,15 @@ public class HouseSimple_ItFood : MonoBehaviour
         if (adding != gameObject)
         {
             adding.SetActive(true);
-            // There is a single add slot and a single remove slot. A new call takes them over, and
-            // a part still easing keeps whatever scale it had reached.
+            // There is a single add slot and a single remove slot. A new call takes them over; a
+            // part still growing keeps whatever scale it had reached, and one still shrinking is
+            // hidden at once.
             transformAdd = adding.transform;
             adding.transform.localScale = Vector3.zero;
         }
         if (removing != gameObject)
         {
+            if (transformRemove) { transformRemove.gameObject.SetActive(false); }
             transformRemove = removing.transform;
         }
         tmdel = 50;

@@ -16,6 +16,12 @@ public class LanguageGame : MonoBehaviour
     void OnEnable()
     {
         flg = GetComponent<Image>();
+        // Flags made on an earlier enable are released before new ones are made.
+        for (int i = 0; sprites != null && i < sprites.Length; i++)
+        {
+            Destroy(sprites[i].texture);
+            Destroy(sprites[i]);
+        }
         // Reads the list twice; both reads must agree or the loop below indexes out of range.
         sprites = new Sprite[File.ReadAllLines("Data/Languages/Languages.txt").Length];
         languagesString = File.ReadAllLines("Data/Languages/Languages.txt");
