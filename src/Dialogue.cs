@@ -313,11 +313,12 @@ public class Dialogue : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears old lines, then starts from entry 0. The shared source is set to loop so the voice
-    /// lasts for the whole line.
+    /// Clears old lines and a pending next line of the old dialogue, then starts from entry 0. The
+    /// shared source is set to loop so the voice lasts for the whole line.
     /// </summary>
     public void DialogueSimpleStart(DialogueSimple[] dlg, UnityEvent evnEnd, AudioSource srcSound, DialogueSimpleStyle[] dlgStyle)
     {
+        StopAllCoroutines();
         for (int i = 0; i < textObjects.Length; i++)
         {
             if (textObjects[i] != null)

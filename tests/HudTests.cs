@@ -189,6 +189,12 @@ public class HudTests : EngineTest
             Assert.False(speaker.isPlaying);
             Assert.Empty(shown());
         }
+
+        s.dialogue.DialogueSimpleStart(lines, end, null, styles);
+        Frames.Run(30);
+        s.dialogue.DialogueSimpleStart(lines.Take(1).ToArray(), end, null, styles);
+        Frames.Run(100);
+        Assert.Equal(("There is something here.", 2), (string.Join("|", shown().Select(t => t.text)), exits));
     }
 
     [Fact]
