@@ -11,9 +11,9 @@ public class PlayerMove : MonoBehaviour
     [HideInInspector]
     public UnityEvent[] AnimationEvent;
     [Header("Player Settings")]
-    [RangeAttribute(0, 1)]
+    [Range(0, 1)]
     public float speedWalk = 1;
-    [RangeAttribute(0, 1)]
+    [Range(0, 1)]
     public float speedHead = 1;
 
     [HideInInspector]
@@ -494,7 +494,7 @@ public class PlayerMove : MonoBehaviour
                 RenderSettings.ambientLight = Color.Lerp(RenderSettings.ambientLight, new Vector4(0.05f, 0.05f, 0.065f, 1), 0.1f);
             }
         }
-        if (animationGo.Equals(false))
+        if (animationGo == false)
         {
             // Shake strength decays by 10% per frame, and no jitter is applied below 0.01.
             // noise(x) stores x × 5, so noise(1) starts at 5 and takes roughly 60 frames to fall
@@ -724,8 +724,7 @@ public class PlayerMove : MonoBehaviour
         _camera.transform.SetParent(null);
         Animator AnimCamera = _camera.GetComponent<Animator>();
         AnimCamera.enabled = true;
-        AnimatorOverrideController aoc = null;
-        aoc = new AnimatorOverrideController(AnimCamera.runtimeAnimatorController);
+        AnimatorOverrideController aoc = new AnimatorOverrideController(AnimCamera.runtimeAnimatorController);
         AnimCamera.runtimeAnimatorController = aoc;
         aoc["OtherAnimation"] = anim;
         AnimCamera.Play(0, -1);
