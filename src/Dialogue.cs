@@ -228,7 +228,7 @@ public class Dialogue : MonoBehaviour
         // and that slot's object is reused.
         for (int i = 0; i < textObjects.Length; i++)
         {
-            if(!nulln && textObjects[i] == null && !nulln)
+            if(!nulln && textObjects[i] == null)
             {
                 nulln = true;
                 textObjects[i] = Instantiate(prefabTextSimpleDualogue, gameObject.transform);

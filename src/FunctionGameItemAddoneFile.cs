@@ -20,7 +20,7 @@ public class FunctionGameItemAddoneFile : MonoBehaviour
         // open.
         File.Create("Data/Save/" + nameFile).Dispose();
 
-        GameObject Mostrar = (GameObject)Instantiate(Resources.Load("Game/Interface/ItemBonusTake",typeof(GameObject)));
+        Instantiate(Resources.Load("Game/Interface/ItemBonusTake",typeof(GameObject)));
         GameObject.FindWithTag("ControllerOptionGame").gameObject.transform.Find("OptionGame").gameObject.GetComponent<OptionGame>().ItemsBonusFind();
         Destroy(gameObject);
     }

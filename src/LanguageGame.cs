@@ -91,9 +91,7 @@ public class LanguageGame : MonoBehaviour
     }
     void LanguageUpdate()
     {
-        // The first array is discarded; the second Find call supplies the contents.
-        Localization_UIText[] texts = new Localization_UIText[FindObjectsOfType<Localization_UIText>().Length];
-        texts = FindObjectsOfType<Localization_UIText>();
+        Localization_UIText[] texts = FindObjectsOfType<Localization_UIText>();
         for (int i = 0; i < texts.Length; i++)
         {
             texts[i].ResetLanguage();
