@@ -223,14 +223,14 @@ public class Dialogue : MonoBehaviour
         }
 
         //Определение свободного места для печати
-        bool nulln = false;
+        bool found = false;
         // Takes the first empty of the 10 slots. If all are full, objectTexti keeps its old value
         // and that slot's object is reused.
         for (int i = 0; i < textObjects.Length; i++)
         {
-            if(!nulln && textObjects[i] == null)
+            if(!found && textObjects[i] == null)
             {
-                nulln = true;
+                found = true;
                 textObjects[i] = Instantiate(prefabTextSimpleDualogue, gameObject.transform);
                 objectTexti = i;
             }

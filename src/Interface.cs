@@ -190,13 +190,13 @@ public class Interface : MonoBehaviour
     /// </summary>
     public void AddItem(GameObject newItem)
     {
-        bool seven = false;
+        bool found = false;
 
         for (int i = 0; i < InventoryItems.Length; i++)
         {
-            if (InventoryItems[i] == null && !seven)
+            if (InventoryItems[i] == null && !found)
             {
-                seven = true;
+                found = true;
                 InventoryItems[i] = newItem;
                 casesNow[i] = Instantiate(caseItem, this.transform);
                 casesNow[i].GetComponent<CaseItem>().iconSprite = newItem.GetComponent<Item>().iconItem;
@@ -211,13 +211,13 @@ public class Interface : MonoBehaviour
     /// </summary>
     public void RemoveItem(GameObject resourceItem)
     {
-        bool seven = false;
+        bool found = false;
 
         for (int i = 0; i < InventoryItems.Length; i++)
         {
-            if (InventoryItems[i] == resourceItem && !seven)
+            if (InventoryItems[i] == resourceItem && !found)
             {
-                seven = true;
+                found = true;
                 casesNow[i].GetComponent<CaseItem>().DeleteCase();
                 InventoryItems[i] = null;
                 XCases -= 75;
@@ -246,13 +246,13 @@ public class Interface : MonoBehaviour
     }
     public void Reitem(GameObject itemBefore, GameObject itemAfter)
     {
-        bool seven = false;
+        bool found = false;
 
         for (int i = 0; i < InventoryItems.Length; i++)
         {
-            if (InventoryItems[i] == itemBefore && !seven)
+            if (InventoryItems[i] == itemBefore && !found)
             {
-                seven = true;
+                found = true;
                 casesNow[i].GetComponent<CaseItem>().DeleteCase();
                 InventoryItems[i] = null;
                 XCases -= 75;
@@ -261,7 +261,7 @@ public class Interface : MonoBehaviour
 
         // The new item goes into the first empty slot, which is the freed one only if no earlier
         // slot was empty.
-        if (seven) { AddItem(itemAfter); }
+        if (found) { AddItem(itemAfter); }
 
         reBuildCases();
     }
