@@ -190,13 +190,12 @@ public class MainPlacePersonage : MonoBehaviour
         if (personages[iPers].objectPersonage.Length > 1)
         {
             frameCasesClothes.gameObject.SetActive(true);
-            CreateClothesCases();
         }
         if (personages[iPers].objectPersonage.Length <= 1)
         {
             frameCasesClothes.gameObject.SetActive(false);
-            CreateClothesCases();
         }
+        CreateClothesCases();
         // Characters flagged AllItemsTake stay hidden unless Data/Save/AllItems exists; activeShow
         // false shows the none-items text instead.
         if(personages[iPers].AllItemsTake)
