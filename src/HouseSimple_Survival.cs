@@ -290,6 +290,7 @@ public class HouseSimple_Survival : MonoBehaviour {
 			animBoy.SetBool("WaitFood",false);
 			timeEating=0;
 			eating=true;
+			showNow=false;timeShow=0;animBoy.SetBool("PointerRight",false);
 			food.GetComponent<Interactive_ItemHand>().DropItem();
 			food.transform.SetParent(boy.transform.Find("Boy/MainRoot/Hip/Spine/Chest/Arm.R/ArmUp.R/ArmDown.R/Hand.R").gameObject.transform);
 			volumeAmbient -= 0.2f;if (volumeAmbient<0) {volumeAmbient=0;}

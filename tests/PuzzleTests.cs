@@ -325,7 +325,7 @@ public class PuzzleTests : EngineTest
         Assert.Equal(1, c[0]);
 
         var shown = typeof(HouseSimple_Survival).GetField("numberShow", BindingFlags.NonPublic | BindingFlags.Instance);
-        (GameObject, int) Round(bool right, bool replay = false, bool whole = true)
+        (GameObject, int) Round(bool right, bool replay = false, bool whole = true, bool early = false)
         {
             survival.FoodGets();
             Frames.Run(1);
@@ -340,7 +340,7 @@ public class PuzzleTests : EngineTest
                 Frames.Run(2);
                 Assert.True(anim.GetBool("PointerRight") && !anim.GetBool("WaitFood"));
                 boy.transform.position = new Vector3(0, 0, 5);
-                WaitFood();
+                if (!early) WaitFood();
             }
             int n = (int)shown.GetValue(survival);
             for (int i = 0; i < (whole ? n : 1); i++)
@@ -364,7 +364,9 @@ public class PuzzleTests : EngineTest
         Assert.Equal(1, c[1]);
         Assert.Equal(2, Round(true, whole: false).Item2);
         Assert.Equal(2, c[1]);
-        Assert.Equal(2, Round(true).Item2);
+        Assert.Equal(2, Round(true, true, early: true).Item2);
+        Frames.Run(1500);
+        Assert.False(anim.GetBool("PointerRight"));
         Round(true);
         Assert.Equal(0, c[2]);
         Assert.Equal(4, Round(true).Item2);
